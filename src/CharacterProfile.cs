@@ -1,0 +1,5 @@
+[System.Serializable]
+public class CharacterProfile
+{
+    public string myName;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EventZone : MonoBehaviour
+{
+    public string ID;
+    public bool alreadyShown;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class HabilityInfo
+{
+    public string MyName { get; set; }
+}

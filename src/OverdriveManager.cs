@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OverdriveManager : MonoBehaviour
+{
+    public float MyCurrentOverdrive { get; set; }
+}

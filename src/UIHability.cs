@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIHability : MonoBehaviour
+{
+    public HabilityInfo info;
+}
