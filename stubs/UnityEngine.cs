@@ -74,7 +74,7 @@ namespace UnityEngine
             }
             copy.transform.parent = parent;
             copy.transform.position = position;
-            Engine.Wake();
+            Engine.Wake(copy);
             return copy;
         }
 
@@ -129,7 +129,7 @@ namespace UnityEngine
             active = value;
             if (value)
             {
-                Engine.Wake();
+                Engine.Wake(this);
             }
         }
     }
@@ -400,13 +400,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Awake and OnEnable for each script whose object is active for the first time.
+        /// Awake and OnEnable for each script (under the root, if given) whose object is active for
+        /// the first time.
         /// </summary>
-        internal static void Wake()
+        internal static void Wake(GameObject root = null)
         {
             foreach (Behaviour item in Object.FindObjectsOfType<Behaviour>())
             {
-                if (!item.awoken)
+                if (!item.awoken && (root == null || item.transform.IsChildOf(root.transform)))
                 {
                     item.awoken = true;
                     Call(item, "Awake");
