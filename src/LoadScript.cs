@@ -65,10 +65,12 @@ public class LoadScript : MonoBehaviour
     {
         foreach (var item in eventsData)
         {
-            // Events are matched by ID; a saved ID with no EventZone in the scene makes Find
-            // return null.
+            // Events are matched by ID; a saved ID with no EventZone in the scene is skipped.
             EventZone eData = Array.Find(events, x => x.ID == item.MyID);
-            eData.alreadyShown = item.IsAlreadyShown;
+            if (eData != null)
+            {
+                eData.alreadyShown = item.IsAlreadyShown;
+            }
         }
     }
 }

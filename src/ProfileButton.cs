@@ -46,10 +46,10 @@ public class ProfileButton : UIButton
     }
 
     /// <summary>
-    /// Every ProfileButton in the scene reacts to X, so one press deletes all slots at once.
+    /// In the editor every ProfileButton in the scene reacts to X, so one press deletes all slots at once.
     /// </summary>
     private void Update() {
-            if(Input.GetKeyDown(KeyCode.X))
+            if(Application.isEditor && Input.GetKeyDown(KeyCode.X))
             {
                 DeleteMyPath();
             }

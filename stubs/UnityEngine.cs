@@ -267,6 +267,9 @@ namespace UnityEngine
         private static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
 
         public static string persistentDataPath { get => Directory.CreateDirectory(path).FullName; set => path = value; }
+
+        // This stand-in runs the game as a player build, never as the editor.
+        public static bool isEditor => false;
     }
 
     public class Animator : Behaviour

@@ -128,7 +128,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void DeletingASlotAsksFirstAndXDeletesEverySlot()
+    public void DeletingASlotAsksFirstAndXOutsideTheEditorDeletesNothing()
     {
         NewSave(1, "Facil");
         NewSave(2, "Normal");
@@ -139,7 +139,7 @@ public class GameTests : IDisposable
         Assert.Contains("Dificultad: Facil\n  Vacio\n  Vacio\n", Play("click Borrar2", "wait 30", "click Si", "wait 30"));
         Assert.False(SaveSystem.PathExists(SlotPath(2)));
         Play("press X");
-        Assert.False(SaveSystem.PathExists(SlotPath(1)));
+        Assert.True(SaveSystem.PathExists(SlotPath(1)));
     }
 
     [Fact]
@@ -182,7 +182,7 @@ public class GameTests : IDisposable
         Assert.Equal("World", Engine.scene);
         Restart();
         Play("press Space", "wait 60", "click Cargar", "wait 30", "press X");
-        Assert.Contains("[NuevaPartida] [Continuar (dimmed)] [Cargar (dimmed)]", Play("click Volver", "wait 30"));
+        Assert.Contains("[NuevaPartida] [Continuar] [Cargar]", Play("click Volver", "wait 30"));
     }
 
     [Fact]
@@ -196,6 +196,12 @@ public class GameTests : IDisposable
         Play("press Space", "wait 60", "click Continuar", "wait 3");
         Engine.LoadScene("World");
         Assert.Contains("player at (1.2, 0, 0) facing (1, 0), camera at (1.2, 0, -10)\n  Lia: health 42, overdrive 0, abilities: Cura\n  Bruno: health 30, overdrive 5, abilities: Hielo\n  events: cofre (shown) puerta (shown)", Host.View());
+        // A saved event with no zone in the scene is skipped, and the others still load.
+        EventZone lake = new GameObject("Lake").AddComponent<EventZone>();
+        lake.ID = "lago";
+        SaveManager.MyInstance.Save(SlotPath(2), GameObject.FindObjectsOfType<EventZone>().OrderBy(e => e != lake).ToArray());
+        Engine.LoadScene("World");
+        Assert.Contains("events: cofre (shown) puerta (shown)", Host.View());
     }
 
     [Fact]
