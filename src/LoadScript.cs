@@ -66,10 +66,10 @@ public class LoadScript : MonoBehaviour
         foreach (var item in eventsData)
         {
             // Events are matched by ID; a saved ID with no EventZone in the scene is skipped.
-            EventZone eData = Array.Find(events, x => x.ID == item.MyID);
-            if (eData != null)
+            EventZone eventZone = Array.Find(events, x => x.ID == item.MyID);
+            if (eventZone != null)
             {
-                eData.alreadyShown = item.IsAlreadyShown;
+                eventZone.alreadyShown = item.IsAlreadyShown;
             }
         }
     }
